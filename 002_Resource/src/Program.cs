@@ -75,9 +75,7 @@ namespace Resource
 
                         if (boolDebug)
                         {
-                            // "/n" is a literal slash and n, not a newline, so the return code
-                            // shows on the same line.
-                            System.Windows.Forms.MessageBox.Show("Exiting Uninstall segment of Main" + "/n" + "Return code = " + intResult);
+                            System.Windows.Forms.MessageBox.Show("Exiting Uninstall segment of Main" + "\n" + "Return code = " + intResult);
                         }
                     }
                 }
@@ -101,7 +99,7 @@ namespace Resource
 
                         if (boolDebug)
                         {
-                            System.Windows.Forms.MessageBox.Show("Exiting Install segment of Main" + "/n" + "Return code = " + intResult);
+                            System.Windows.Forms.MessageBox.Show("Exiting Install segment of Main" + "\n" + "Return code = " + intResult);
                         }
                     }
                 }
