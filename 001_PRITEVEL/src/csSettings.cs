@@ -152,7 +152,7 @@ namespace PRITEVEL
         /// </summary>
         public string convert(string text)
         {
-            return Uri.EscapeDataString(text ?? "");
+            return Uri.EscapeDataString(text);
         }
 
         /// <summary>
