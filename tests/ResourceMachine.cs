@@ -29,7 +29,8 @@ namespace Tests
             File.WriteAllText(root + "/registry.cs",
                 "Microsoft.Win32.Registry.SetValue(@\"HKEY_LOCAL_MACHINE\\Software\\MellaDor\\HPActiveSupport\", \"Path\", \"" + appPath + "\");\n" +
                 "Microsoft.Win32.Registry.SetValue(@\"HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders\", \"Common Programs\", \"" + root + "/programs\");\n");
-            Assert(start("csharp", root + "/registry.cs") == 0, "csharp could not set the registry values");
+            if (start("csharp", root + "/registry.cs") != 0)
+                throw new InvalidOperationException("csharp could not set the registry values");
         }
 
         /// <summary>
@@ -56,12 +57,6 @@ namespace Tests
                 process.WaitForExit();
                 return process.ExitCode;
             }
-        }
-
-        static void Assert(bool condition, string message)
-        {
-            if (!condition)
-                throw new InvalidOperationException(message);
         }
 
         public void Dispose()
