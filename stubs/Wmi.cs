@@ -1,7 +1,8 @@
 // Stand-in for WMI (System.Management), which is a Windows service: Mono's assembly throws on
 // every query. Only "SELECT * FROM Win32_BaseBoard" is answered: one board whose Product is the
 // trimmed text of the file board_name in the DMI folder (Linux's /sys/class/dmi/id, or the
-// folder that the environment variable DMI_ID_DIR names). No such file, no board.
+// folder that the environment variable DMI_ID_DIR names). No such file, no board. Nothing here
+// holds a native handle, so Dispose has nothing to release.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,7 +20,7 @@ namespace System.Management
         public string QueryString { get; set; }
     }
 
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
         readonly ObjectQuery query;
 
@@ -41,9 +42,13 @@ namespace System.Management
             }
             return new ManagementObjectCollection(found);
         }
+
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         readonly List<ManagementObject> objects;
 
@@ -56,15 +61,23 @@ namespace System.Management
         {
             return objects.GetEnumerator();
         }
+
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         internal readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
         public object this[string propertyName]
         {
             get { return properties[propertyName]; }
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

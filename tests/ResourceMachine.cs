@@ -25,9 +25,9 @@ namespace Tests
             File.WriteAllText(resourceDir + "HPThermalAssistant.exe", "");
             Directory.CreateDirectory(root + "/programs");
 
-            // The registry values, set as the README sets them.
+            // The registry values, set as the README sets them (a 64-bit system's keys).
             File.WriteAllText(root + "/registry.cs",
-                "Microsoft.Win32.Registry.SetValue(@\"HKEY_LOCAL_MACHINE\\Software\\MellaDor\\HPActiveSupport\", \"Path\", \"" + appPath + "\");\n" +
+                "Microsoft.Win32.Registry.SetValue(@\"HKEY_LOCAL_MACHINE\\Software\\Wow6432Node\\MellaDor\\HPActiveSupport\", \"Path\", \"" + appPath + "\");\n" +
                 "Microsoft.Win32.Registry.SetValue(@\"HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders\", \"Common Programs\", \"" + root + "/programs\");\n");
             if (start("csharp", root + "/registry.cs") != 0)
                 throw new InvalidOperationException("csharp could not set the registry values");

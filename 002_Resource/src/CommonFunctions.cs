@@ -136,12 +136,13 @@ namespace Resource
             try
             {
                 //Get the registry for the Common programs folder on the all users start up section
-                RegistryKey regkey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Explorer\Shell Folders");
+                using (RegistryKey regkey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Explorer\Shell Folders"))
+                {
+                    //Get the path
+                    object regValue1 = regkey.GetValue("Common Programs");
 
-                //Get the path
-                object regValue1 = regkey.GetValue("Common Programs");
-
-                return (String)regValue1;
+                    return (String)regValue1;
+                }
             }
             catch
             {
@@ -158,11 +159,12 @@ namespace Resource
             try
             {
                 // A missing key or value gives "" through the catch.
-                RegistryKey hpsaPath = Registry.LocalMachine.OpenSubKey(@"Software\" + set64BitPath() + @"MellaDor\HPActiveSupport");
+                using (RegistryKey hpsaPath = Registry.LocalMachine.OpenSubKey(@"Software\" + set64BitPath() + @"MellaDor\HPActiveSupport"))
+                {
+                    object regValue1 = hpsaPath.GetValue("Path");
 
-                object regValue1 = hpsaPath.GetValue("Path");
-
-                return (String)regValue1;
+                    return (String)regValue1;
+                }
             }
             catch
             {
@@ -175,8 +177,8 @@ namespace Resource
         /// </summary>
         public string ReturnWMISYSID()
         {
-            // Returns the Product of the first base board. "" means WMI failed or returned no
-            // boards.
+            // Returns the Product of the first base board that has one. "" means WMI failed or
+            // returned no such board.
             try
             {
                 String baseBoardName;
@@ -186,21 +188,24 @@ namespace Resource
                 ObjectQuery objOperatingSystem = new ObjectQuery("SELECT * FROM Win32_BaseBoard");
 
                 //Create a searcher based on the above query
-                ManagementObjectSearcher objOperatingSystemSearcher = new ManagementObjectSearcher(objOperatingSystem);
-
+                using (ManagementObjectSearcher objOperatingSystemSearcher = new ManagementObjectSearcher(objOperatingSystem))
                 //Get the collection of base boards
-                ManagementObjectCollection objOperatingSystemCollection = objOperatingSystemSearcher.Get();
-
-                //Walk the collection to get the required information
-                foreach (ManagementObject mo in objOperatingSystemCollection)
+                using (ManagementObjectCollection objOperatingSystemCollection = objOperatingSystemSearcher.Get())
                 {
-                    //Get motherboard
-                    baseBoardName = mo["Product"].ToString();
-                    // This condition is true for any string, so the first board is always
-                    // returned. A null Product throws at ToString and yields "".
-                    if (baseBoardName != "" || baseBoardName != null)
+                    //Walk the collection to get the required information
+                    foreach (ManagementObject mo in objOperatingSystemCollection)
                     {
-                        return baseBoardName;
+                        using (mo)
+                        {
+                            //Get motherboard
+                            baseBoardName = mo["Product"].ToString();
+                            // A board with an empty Product is skipped for the next one. A null
+                            // Product throws at ToString and yields "".
+                            if (baseBoardName != "" && baseBoardName != null)
+                            {
+                                return baseBoardName;
+                            }
+                        }
                     }
                 }
                 return "";
@@ -242,9 +247,8 @@ namespace Resource
         /// <returns>Bool</returns>
         public bool is64BitSystem()
         {
-            // The 64-bit check relies on the presence of a SysWOW64 file on drive C, not on
-            // process or OS architecture APIs.
-            if (File.Exists(@"c:\windows\syswow64\notepad.exe"))
+            // The operating system's architecture, whatever the process's own.
+            if (Environment.Is64BitOperatingSystem)
             {
                 return true;
             }
