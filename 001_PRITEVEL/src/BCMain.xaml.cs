@@ -286,7 +286,7 @@ namespace PRITEVEL
                     batteryAge = HCSettings.getBatteryAge(res);
                     // -99999 is the "not available" value used for every numeric reading on this
                     // page.
-                    if (res.testResultCode < 144 && res.testResultCode != -99999)
+                    if (res.testResultCode < 144 && res.chargeCapacity != -99999)
                         txtChargeCapacityValue1.Text = " " + Math.Round(res.chargeCapacity).ToString() + "%";
 
 
@@ -332,7 +332,8 @@ namespace PRITEVEL
                 else if (choice == 2 && res.testResultCode < 96 && res.testResultCode != -99999)
                 {
                     batteryAge = HCSettings.getBatteryAge(res);
-                    txtChargeCapacityValue2.Text = " " + Math.Round(res.chargeCapacity).ToString() + "%";
+                    if (res.chargeCapacity != -99999)
+                        txtChargeCapacityValue2.Text = " " + Math.Round(res.chargeCapacity).ToString() + "%";
 
                     if (res.warrantyType == 0)
                         txtSvc2WarrantyLength.Text = HCSettings.getResourceTranslation("strWarrantyType") + " " + HCSettings.getResourceTranslation("str6Months");
@@ -501,7 +502,7 @@ namespace PRITEVEL
                     else if (warrantyLength > 1)
                         txt.Text += " REOOW-L"; //long life batteries
                     else
-                        txt.Text = " N/A";
+                        txt.Text += " N/A";
                     txt.Visibility = Visibility.Visible;
                     break;
             }
@@ -909,8 +910,8 @@ namespace PRITEVEL
             string aslSublang = aslLang.Substring(aslLang.LastIndexOf("-") + 1);
             string[] products = HCSettings.getProductInfo();
 
-            // This handler takes the first result slot by position, not by deviceInstance.
-            BCResults bcActiveResults = HCSettings.Results[0];
+            // The primary battery is the result whose deviceInstance is 0, whichever slot it sits in.
+            BCResults bcActiveResults = (HCSettings.Results[0] != null && HCSettings.Results[0].deviceInstance == 0) ? HCSettings.Results[0] : HCSettings.Results[1];
             switch (bcActiveResults.testResultCode)
             {
                 case 0:     //accessories since OK
@@ -947,7 +948,7 @@ namespace PRITEVEL
             string aslLang = HCSettings.getAppPath();
             try
             {
-                int calRes = HCSettings.Results[0].calibration;
+                int calRes = (HCSettings.Results[0].deviceInstance == 0 ? HCSettings.Results[0] : HCSettings.Results[1]).calibration;
                 // Calibration values 1 to 4 map to guides Calibrate0 to Calibrate3. Any other
                 // value, or a failure reading the result, opens Calibrate0.
                 switch (calRes)
@@ -980,9 +981,9 @@ namespace PRITEVEL
             string[] products = HCSettings.getProductInfo();
 
 
-            // This handler uses the second result slot by position. Code 96 (no second battery)
-            // leads to accessories.
-            BCResults bcActiveResults = HCSettings.Results[1];
+            // The secondary battery is the result whose deviceInstance is 1, whichever slot it sits
+            // in. Code 96 (no second battery) leads to accessories.
+            BCResults bcActiveResults = (HCSettings.Results[0] != null && HCSettings.Results[0].deviceInstance == 1) ? HCSettings.Results[0] : HCSettings.Results[1];
             switch (bcActiveResults.testResultCode)
             {
                 case 0:     //accessories since no errors
@@ -1022,9 +1023,9 @@ namespace PRITEVEL
             string aslLang = HCSettings.getAppPath();
             try
             {
-                // The mapping is the same as for the primary battery, but it reads the second
-                // result slot.
-                int calRes = HCSettings.Results[1].calibration;
+                // The mapping is the same as for the primary battery, but it reads the secondary
+                // battery's result.
+                int calRes = (HCSettings.Results[0].deviceInstance == 1 ? HCSettings.Results[0] : HCSettings.Results[1]).calibration;
                 switch (calRes)
                 {
                     case 1: HCSettings.launchSolutionViewer("Calibrate0", "\"" + aslLang + @"\Content"""); break;
