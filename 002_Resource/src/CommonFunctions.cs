@@ -82,9 +82,6 @@ namespace Resource
         /// </summary>
         public void copyFileToResourceDir(string OutputPath, string FileName)
         {
-            //Declare the full temp path
-            string strTempPath = Environment.GetEnvironmentVariable("Temp") + "\\";
-
             //Declare the output file name
             string OutputName = OutputPath + "\\HPThermalAssistant.dll";
 
@@ -139,9 +136,7 @@ namespace Resource
                 using (RegistryKey regkey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Explorer\Shell Folders"))
                 {
                     //Get the path
-                    object regValue1 = regkey.GetValue("Common Programs");
-
-                    return (String)regValue1;
+                    return (String)regkey.GetValue("Common Programs");
                 }
             }
             catch
@@ -161,9 +156,7 @@ namespace Resource
                 // A missing key or value gives "" through the catch.
                 using (RegistryKey hpsaPath = Registry.LocalMachine.OpenSubKey(@"Software\" + set64BitPath() + @"MellaDor\HPActiveSupport"))
                 {
-                    object regValue1 = hpsaPath.GetValue("Path");
-
-                    return (String)regValue1;
+                    return (String)hpsaPath.GetValue("Path");
                 }
             }
             catch
@@ -185,15 +178,15 @@ namespace Resource
                 //Get the motherboard.
 
                 //Create a query on the Win32_BaseBoard class
-                ObjectQuery objOperatingSystem = new ObjectQuery("SELECT * FROM Win32_BaseBoard");
+                ObjectQuery objBaseBoardQuery = new ObjectQuery("SELECT * FROM Win32_BaseBoard");
 
                 //Create a searcher based on the above query
-                using (ManagementObjectSearcher objOperatingSystemSearcher = new ManagementObjectSearcher(objOperatingSystem))
+                using (ManagementObjectSearcher objBaseBoardSearcher = new ManagementObjectSearcher(objBaseBoardQuery))
                 //Get the collection of base boards
-                using (ManagementObjectCollection objOperatingSystemCollection = objOperatingSystemSearcher.Get())
+                using (ManagementObjectCollection objBaseBoardCollection = objBaseBoardSearcher.Get())
                 {
                     //Walk the collection to get the required information
-                    foreach (ManagementObject mo in objOperatingSystemCollection)
+                    foreach (ManagementObject mo in objBaseBoardCollection)
                     {
                         using (mo)
                         {
