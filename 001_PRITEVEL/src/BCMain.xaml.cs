@@ -945,7 +945,7 @@ namespace PRITEVEL
         //these button clicks are the calibrate links for primary battery
         private void lnk2Bat1_Click(object sender, RoutedEventArgs e)
         {
-            string aslLang = HCSettings.getAppPath();
+            string appPath = HCSettings.getAppPath();
             try
             {
                 int calRes = (HCSettings.Results[0].deviceInstance == 0 ? HCSettings.Results[0] : HCSettings.Results[1]).calibration;
@@ -956,16 +956,16 @@ namespace PRITEVEL
 
                     // The content path is wrapped in quotes so a path with spaces is passed as a
                     // single argument.
-                    case 1: HCSettings.launchSolutionViewer("Calibrate0", "\"" + aslLang + @"\Content"""); break;
-                    case 2: HCSettings.launchSolutionViewer("Calibrate1", "\"" + aslLang + @"\Content"""); break;
-                    case 3: HCSettings.launchSolutionViewer("Calibrate2", "\"" + aslLang + @"\Content"""); break;
-                    case 4: HCSettings.launchSolutionViewer("Calibrate3", "\"" + aslLang + @"\Content"""); break;
-                    default: HCSettings.launchSolutionViewer("Calibrate0", "\"" + aslLang + @"\Content"""); break;
+                    case 1: HCSettings.launchSolutionViewer("Calibrate0", "\"" + appPath + @"\Content"""); break;
+                    case 2: HCSettings.launchSolutionViewer("Calibrate1", "\"" + appPath + @"\Content"""); break;
+                    case 3: HCSettings.launchSolutionViewer("Calibrate2", "\"" + appPath + @"\Content"""); break;
+                    case 4: HCSettings.launchSolutionViewer("Calibrate3", "\"" + appPath + @"\Content"""); break;
+                    default: HCSettings.launchSolutionViewer("Calibrate0", "\"" + appPath + @"\Content"""); break;
                 }
             }
             catch
             {
-                HCSettings.launchSolutionViewer("Calibrate0", "\"" + aslLang + @"\Content"""); 
+                HCSettings.launchSolutionViewer("Calibrate0", "\"" + appPath + @"\Content"""); 
             }
             
         }
@@ -1020,7 +1020,7 @@ namespace PRITEVEL
         private void lnk2Bat2_Click(object sender, RoutedEventArgs e)
         {
             
-            string aslLang = HCSettings.getAppPath();
+            string appPath = HCSettings.getAppPath();
             try
             {
                 // The mapping is the same as for the primary battery, but it reads the secondary
@@ -1028,16 +1028,16 @@ namespace PRITEVEL
                 int calRes = (HCSettings.Results[0].deviceInstance == 1 ? HCSettings.Results[0] : HCSettings.Results[1]).calibration;
                 switch (calRes)
                 {
-                    case 1: HCSettings.launchSolutionViewer("Calibrate0", "\"" + aslLang + @"\Content"""); break;
-                    case 2: HCSettings.launchSolutionViewer("Calibrate1", "\"" + aslLang + @"\Content"""); break;
-                    case 3: HCSettings.launchSolutionViewer("Calibrate2", "\"" + aslLang + @"\Content"""); break;
-                    case 4: HCSettings.launchSolutionViewer("Calibrate3", "\"" + aslLang + @"\Content"""); break;
-                    default: HCSettings.launchSolutionViewer("Calibrate0", "\"" + aslLang + @"\Content"""); break;
+                    case 1: HCSettings.launchSolutionViewer("Calibrate0", "\"" + appPath + @"\Content"""); break;
+                    case 2: HCSettings.launchSolutionViewer("Calibrate1", "\"" + appPath + @"\Content"""); break;
+                    case 3: HCSettings.launchSolutionViewer("Calibrate2", "\"" + appPath + @"\Content"""); break;
+                    case 4: HCSettings.launchSolutionViewer("Calibrate3", "\"" + appPath + @"\Content"""); break;
+                    default: HCSettings.launchSolutionViewer("Calibrate0", "\"" + appPath + @"\Content"""); break;
                 }
             }
             catch
             {
-                HCSettings.launchSolutionViewer("Calibrate0", "\"" + aslLang + @"\Content"""); 
+                HCSettings.launchSolutionViewer("Calibrate0", "\"" + appPath + @"\Content"""); 
             }
         }
         #endregion
