@@ -423,15 +423,12 @@ namespace PRITEVEL
 
         private void setWarrantyMessage(TextBlock txt, BCResults res)
         {
-            int warrantyLength;
-            bool inWarranty;
             HPWarranty warranty = new HPWarranty();
             // Service mode is re-read from the application properties on every call, so a change
             // takes effect the next time results are drawn.
             serviceMode = (bool)App.Current.Properties["serviceMode"];
-            int resultsvalue = res.testResultCode;
 
-            switch (resultsvalue)
+            switch (res.testResultCode)
             {
                 case 0:     //OK
                 case 1:
@@ -479,11 +476,8 @@ namespace PRITEVEL
                 case 69:
                 case 70:
                 case 71:
-                    inWarranty = HCSettings.inWarranty(res);
-                    warrantyLength = res.warrantyType;
-                    if (inWarranty)
+                    if (HCSettings.inWarranty(res))
                     {
-                        Byte bat;
                         // The warranty ID type is 0x0601 for the primary battery and 0x0602 when
                         // deviceInstance is 1. The start date parts are narrowed to ushort for
                         // getWarrantyID.
@@ -492,14 +486,13 @@ namespace PRITEVEL
                         ushort warYear = (ushort)HCSettings.WarrantyStartDate.Year;
                         ushort warMonth = (ushort)HCSettings.WarrantyStartDate.Month;
                         ushort warDay = (ushort)HCSettings.WarrantyStartDate.Day;
-                        bat = (byte)res.deviceInstance;
-                        if (bat == 1)
+                        if (res.deviceInstance == 1)
                             warrantyType = 0x0602;
-                        txt.Text += " " + warranty.getWarrantyID(warrantyType, (UInt16)warYear, (ushort)warMonth, (ushort)warDay);
+                        txt.Text += " " + warranty.getWarrantyID(warrantyType, warYear, warMonth, warDay);
                     }
-                    else if (warrantyLength == 0 || warrantyLength == 1)
+                    else if (res.warrantyType == 0 || res.warrantyType == 1)
                         txt.Text += " REOOW";
-                    else if (warrantyLength > 1)
+                    else if (res.warrantyType > 1)
                         txt.Text += " REOOW-L"; //long life batteries
                     else
                         txt.Text += " N/A";
@@ -787,7 +780,7 @@ namespace PRITEVEL
         private void setLocalStrings()
         {
             txtHealthBat1.Text = HCSettings.getResourceTranslation("strSvcStatus") + " ";
-            txtHealthBat2.Text = HCSettings.getResourceTranslation("strSvcStatus") + " "; ;
+            txtHealthBat2.Text = HCSettings.getResourceTranslation("strSvcStatus") + " ";
             lblBatOne.Content = HCSettings.getResourceTranslation("strPrimary");
             lblBatTwo.Content = HCSettings.getResourceTranslation("strSecondary");
             lblOverallCharge.Content = HCSettings.getResourceTranslation("strStatusLabel");
@@ -850,8 +843,7 @@ namespace PRITEVEL
         private BitmapImage getImage(String strImg)
         {
             // The URI is relative, so it resolves against the application's own resources.
-            BitmapImage aImage = new BitmapImage(new Uri("/Resources/Battery/" + strImg, UriKind.Relative));
-            return aImage;
+            return new BitmapImage(new Uri("/Resources/Battery/" + strImg, UriKind.Relative));
         }
 
         /// <summary>
