@@ -249,7 +249,7 @@ namespace PRITEVEL
                 txtHealthBat1Value.Text = HCSettings.getResourceTranslation("COMMON_Unknown");
                 lblBat1Message.Text = HCSettings.getResourceTranslation("strMsgError");
                 if (altRes != null)
-                    altRes.testResultCode = 148;
+                    altRes.testResultCode = failureCode;
                 if (advancedMode)
                     txtHealthBat1Value.Text += "(" + failureCode.ToString("X") + ")"; 
             }
@@ -722,7 +722,7 @@ namespace PRITEVEL
                 txtHealthBat2Value.Text = HCSettings.getResourceTranslation("COMMON_Unknown");
                 lblBat2Message.Text = HCSettings.getResourceTranslation("strMsgError");
                 if (altRes != null)
-                    altRes.testResultCode = 148;
+                    altRes.testResultCode = failureCode;
                 if (advancedMode)
                     txtHealthBat2Value.Text += " (" + failureCode.ToString("X") + ")"; 
             }
